@@ -174,7 +174,7 @@ namespace BelvaLia.PhysicsModel
 		{
 			base.InitializeModel( model );
 
-			if ( this.PhysicSettings != null )
+			if ( settings != null )
 			{
 				this.PhysicSettings = settings as HelicopterPhysicSettings;
 			}

@@ -37,11 +37,11 @@ public class Scene
 		prefab.AddComponent<TriggerSystem>();
 		prefab.AddComponent<FillWater>();
 		foreach (var part in new[] { "Body", "MainRotor", "TailRotor", "Skids", "Cabin" })
-			Make(part, "Untagged", prefab);
+			Make(part, parent: prefab);
 		var magnet = Make("Magnet", "Magnet", prefab);
 		magnet.AddComponent<Collider>();
-		Make("Rope", "Untagged", magnet);
-		Make("Anchor", "Untagged", magnet, new Vector3(0f, -2f, 0f));
+		Make("Rope", parent: magnet);
+		Make("Anchor", parent: magnet, position: new Vector3(0f, -2f, 0f));
 		var emission = Make("WaterPar", "WaterPar", prefab).AddComponent<ParticleSystem>().emission;
 		emission.enabled = false;
 		prefab.SetActive(false);
@@ -49,7 +49,7 @@ public class Scene
 		// One spawn point for each level.
 		var spawns = new Transform[8];
 		for (int i = 0; i < spawns.Length; i++)
-			spawns[i] = Make("Spawn" + (i + 1), "Untagged", null, new Vector3(i * 10f, 1f, 0f)).transform;
+			spawns[i] = Make("Spawn" + (i + 1), position: new Vector3(i * 10f, 1f, 0f)).transform;
 		s.Game = Make("GameController").AddComponent<GameController>();
 		s.Game.PlayerPrefab = prefab.transform;
 		s.Game.PlayerInstancePosition = spawns;
@@ -61,10 +61,10 @@ public class Scene
 		s.Radar = distance.AddComponent<Text>();
 		Make("Radar").AddComponent<RadarSystem>().DistanceText = s.Radar;
 
-		s.Water = Make("Water", "WaterColl", null, new Vector3(30f, 0f, 30f));
-		s.Fire = Make("Fire", "Fire", null, new Vector3(0f, 0f, 60f));
-		s.DropPoint = Make("DropPoint", "DropPoint", null, new Vector3(-30f, 0f, 40f));
-		s.Car = Make("Car", "Car", null, new Vector3(10f, 1f, 20f));
+		s.Water = Make("Water", "WaterColl", position: new Vector3(30f, 0f, 30f));
+		s.Fire = Make("Fire", "Fire", position: new Vector3(0f, 0f, 60f));
+		s.DropPoint = Make("DropPoint", "DropPoint", position: new Vector3(-30f, 0f, 40f));
+		s.Car = Make("Car", "Car", position: new Vector3(10f, 1f, 20f));
 		foreach (var trigger in new[] { s.Water, s.Fire, s.DropPoint, s.Car })
 			trigger.AddComponent<Collider>();
 		s.Car.transform.localScale = new Vector3(1f, 2f, 1f);
@@ -83,8 +83,8 @@ public class Scene
 		m.Fire = s.Fire;
 		m.wat_butt = Make("WaterButtons");
 		m.wat_butt1 = Make("WaterButtonsTouch");
-		m.water_button = Make("WaterOn", "Untagged", m.wat_butt);
-		m.water_button1 = Make("WaterOff", "Untagged", m.wat_butt);
+		m.water_button = Make("WaterOn", parent: m.wat_butt);
+		m.water_button1 = Make("WaterOff", parent: m.wat_butt);
 		m.water_button1.SetActive(false);
 		s.WaterOn = m.water_button.AddComponent<Button>();
 		s.WaterOff = m.water_button1.AddComponent<Button>();
@@ -100,7 +100,7 @@ public class Scene
 		// One panel for each level, all hidden until LevelCanvas shows the current one.
 		var canvas = Make("LevelCanvas");
 		for (int i = 1; i <= 8; i++)
-			Make("Level" + i, "Untagged", canvas).SetActive(false);
+			Make("Level" + i, parent: canvas).SetActive(false);
 		canvas.AddComponent<LevelCanvas>();
 		s.Levels = canvas.transform;
 		s.Bell = Make("Bell");
@@ -108,7 +108,7 @@ public class Scene
 		Make("HelicopterControls").AddComponent<HelicopterControls>().Bell = s.Bell;
 		var points = Make("CheckPoints");
 		for (int i = 1; i <= 3; i++)
-			Make("CheckPoint" + i, "Untagged", points);
+			Make("CheckPoint" + i, parent: points);
 		s.CheckPoints = points.AddComponent<CheckPoints>();
 		return s;
 	}

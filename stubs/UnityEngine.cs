@@ -176,8 +176,7 @@ namespace UnityEngine
 	{
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		public bool isKinematic;
-		public Vector3 velocity, angularVelocity;
-		private Vector3 force, torque;
+		private Vector3 velocity, angularVelocity, force, torque;
 
 		public void AddRelativeForce(Vector3 relativeForce) => force = force + transform.rotation * relativeForce;
 
@@ -262,7 +261,7 @@ namespace UnityEngine
 
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -526,7 +525,7 @@ namespace UnityEngine
 		private static void Report(Component component, string method, Exception e)
 		{
 			if (reported.Add(component.GetType().Name + method + e.GetType().Name))
-				Console.WriteLine($"{component.GetType().Name}.{method}: {e}");
+				Console.WriteLine($"{component.GetType().Name}.{method}: {e.GetType().Name}: {e.Message}\n{e.StackTrace?.Split('\n')[0]}");
 		}
 
 		private static void Remove(GameObject go)

@@ -59,7 +59,8 @@ public class GameMechanics : MonoBehaviour {
 				Above_Fire.text = "Above Fire: No";
 			}
 		}
-		if (em.enabled) {
+		// Levels 1 and 8 hide the water and leave em unbound.
+		if (Water.activeSelf && em.enabled) {
 			if (fill.fillAmount > 0) {
 				// fillAmount is clamped to 0..1, so steps end exactly at 0; a full tank lasts 500
 				// frames.

@@ -46,7 +46,7 @@ public class MagnetAttach : MonoBehaviour
                     // Hangs the car half its height below the anchor; y scale 2 puts it 1 unit
                     // down.
                     this.gameObject.transform.position = new Vector3(con.transform.position.x, con.transform.position.y - this.gameObject.transform.localScale.y / 2, con.transform.position.z);
-                    this.gameObject.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+                    this.gameObject.transform.rotation = Quaternion.identity;
                     this.gameObject.transform.parent = col.gameObject.transform;
                     GetComponent<Rigidbody>().isKinematic = true;
                     GetComponent<bl_Hud>().Hide();

@@ -219,9 +219,10 @@ namespace UnityEngine
 
 		public struct EmissionModule
 		{
+			// A module not taken from a particle system has none, so using it throws.
 			internal ParticleSystem system;
 
-			public bool enabled { get => system != null && system.emitting; set => system.emitting = value; }
+			public bool enabled { get => system.emitting; set => system.emitting = value; }
 		}
 	}
 

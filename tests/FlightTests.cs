@@ -93,6 +93,7 @@ public class FlightTests
 		var model = craft.GetComponent<PlayerController>().PhysicsModel;
 		foreach (var axis in new[] { "Vertical", "Horizontal", "TurnForce", "Strafe", "Energy" })
 			Input.Axes[axis] = 1f;
+		Input.Axes["Shift"] = -1f;
 		Host.Step(50);
 		Assert.Equal("(10.00, 0.00, 0.00)", craft.position.ToString());
 		Assert.Equal(0f, craft.localEulerAngles.y);

@@ -196,7 +196,12 @@ public class LevelTests
 	{
 		var s = Scene.Build(level);
 		var bell = s.Bell.AddComponent<Wakes>();
+		var console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
 		Host.Step();
+		Console.SetOut(console);
+		Assert.Equal("", log.ToString());
 		var m = s.Mechanics;
 		foreach (var go in new[] { Scene.Player.transform.GetChild(6).gameObject, m.abv_fire, m.distance, m.att_car, m.wat_butt, m.wat_butt1, m.Fire, m.Water })
 			Assert.Equal(shown, go.activeSelf);

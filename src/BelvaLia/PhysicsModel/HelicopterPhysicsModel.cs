@@ -407,7 +407,7 @@ namespace BelvaLia.PhysicsModel
 			// Height force works as a target height. Example: y = 50, current height force 100,
 			// engine value 1, mass 1 gives factor 0.5, lift 50, net force 50 - 9.8 = 40.2. At or
 			// above the target, only -mass * 9.8 is applied. A target of zero makes the factor 1.
-			var heightFactor = Mathf.Clamp01( transform.position.y / this.currentHeightForce );
+			var heightFactor = this.currentHeightForce == 0f ? 1f : Mathf.Clamp01( transform.position.y / this.currentHeightForce );
 			var upForce = Mathf.Lerp( 0f, this.currentHeightForce, 1f - heightFactor );
 			upForce = ( upForce * Model.mass * this.EngineValue ) - ( this.Model.mass * 9.8f );
 

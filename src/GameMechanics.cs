@@ -20,13 +20,13 @@ public class GameMechanics : MonoBehaviour {
 
 
 	private ParticleSystem.EmissionModule em;
-	private GameObject mag;
+	private GameObject sprayer;
 	void Start(){
 		// Assumes the sprayer is the Player's seventh child; reordering the hierarchy hides
 		// something else.
-		mag = GameObject.FindGameObjectWithTag ("Player").transform.GetChild (6).gameObject;
+		sprayer = GameObject.FindGameObjectWithTag ("Player").transform.GetChild (6).gameObject;
 		if (GameManager.Instance.CurrentLevel == 1 || GameManager.Instance.CurrentLevel == 8) {
-			mag.SetActive (false);
+			sprayer.SetActive (false);
 			abv_fire.SetActive (false);
 			distance.SetActive (false);
 			att_car.SetActive (false);

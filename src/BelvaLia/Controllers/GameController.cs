@@ -50,7 +50,7 @@ namespace BelvaLia.Controllers
 		}
 		public void CreateNewPlayer()
 		{
-			Transform player = Instantiate (PlayerPrefab) as Transform;
+			Transform player = Instantiate (PlayerPrefab);
 			player.position = PlayerInstancePosition [GameManager.Instance.CurrentLevel - 1].position;
 			player.rotation = PlayerInstancePosition [GameManager.Instance.CurrentLevel - 1].rotation;
 			SetPlayer(player.GetComponent<PlayerController>());

@@ -394,7 +394,7 @@ namespace BelvaLia.PhysicsModel
 
 			// The ray follows the model's own down axis, so when tilted it measures a slanted
 			// distance, up to 300 units.
-			if ( Physics.Raycast( ray, out hit, 300f, (int)this.settings.GroundLayerMask ) )
+			if ( Physics.Raycast( ray, out hit, 300f, this.settings.GroundLayerMask ) )
 			{ 
 				Debug.DrawLine( this.transform.position, hit.point, Color.cyan );
 				this.distanceToGround = hit.distance;

@@ -334,7 +334,7 @@ namespace BelvaLia.PhysicsModel
 
 		private Vector2 GetStableState()
 		{
-			Vector2 stableState = new Vector2( 0.0f, 0.0f );
+			Vector2 stableState = Vector2.zero;
 
 			if ( this.hMove.y > 0.0f )
 			{
